@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="DataSnapdotnetClient.Global_asax" %>
