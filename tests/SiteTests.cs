@@ -83,6 +83,10 @@ public class SiteTests : IClassFixture<SiteFixture>
 
         Click("btLogin", password: "");
         Assert.Contains("wrong user name or password", UserMessage());
+
+        // A ';' in the password stays part of it: it does not cut the password short.
+        Click("btLogin", password: "demo;x");
+        Assert.Contains("wrong user name or password", UserMessage());
     }
 
     [Fact]
@@ -120,6 +124,9 @@ public class SiteTests : IClassFixture<SiteFixture>
     [Fact]
     public void SendDepartment_ThenItShowsInTheListAndTheGrid()
     {
+        // A send that works after a refused one clears the refusal.
+        Click("ButtonSend", password: "wrong");
+        Assert.Contains("wrong user name or password", UserMessage());
         Click("ButtonSend");
         Assert.Equal("", UserMessage());
 

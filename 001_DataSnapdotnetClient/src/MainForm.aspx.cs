@@ -65,6 +65,7 @@ namespace DataSnapdotnetClient
 					TDepartmentClient DepartmentClient = new TDepartmentClient(connection);
 					// The reader walks a freshly built table holding one row.
 					DepartmentClient.Insert(new DataTableReader(CreateDataTable(1)));				
+					cvUser.Text = "";
 				}
 				catch (Exception err)
 				{

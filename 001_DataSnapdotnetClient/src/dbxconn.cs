@@ -18,12 +18,12 @@ namespace DataSnapdotnetClient
       string port = System.Configuration.ConfigurationSettings.AppSettings["DSPort"];
       string hostname = System.Configuration.ConfigurationSettings.AppSettings["DSHostname"];
       string protocol = System.Configuration.ConfigurationSettings.AppSettings["DSProtocol"];
-      string connectionformat = "hostname={0};port={1};DSAuthenticationUser={2};DSAuthenticationPassword={3};communicationprotocol={4}";
+      string connectionformat = "hostname={0};port={1};DSAuthenticationUser=\"{2}\";DSAuthenticationPassword=\"{3}\";communicationprotocol={4}";
 
       DBXConnection = (TAdoDbxConnection)TAdoDbxProviderFactory.Instance.CreateConnection();
-      // User and password go into the string unescaped, so a ';' or '=' in them would split or
-      // change a key.
-      DBXConnection.ConnectionString = "DriverName=DataSnap;" + String.Format(connectionformat, hostname, port, user, pass, protocol);
+      // User and password go into the string quoted, with each '"' doubled, so a ';' or '=' in them
+      // stays part of the value.
+      DBXConnection.ConnectionString = "DriverName=DataSnap;" + String.Format(connectionformat, hostname, port, user.Replace("\"", "\"\""), pass.Replace("\"", "\"\""), protocol);
 
       return DBXConnection; 
     }
