@@ -109,9 +109,7 @@ namespace DataSnapdotnetClient
             // The command is created and prepared on first use only and then kept for later calls.
             // Later calls only set the parameters and execute.
             if (FGetServerDateTimeCommand == null) {
-                // CreateCommand on the AdoDbx connection is cast to its concrete command type so
-                // that the Prepare and parameter handling used below are available.
-                FGetServerDateTimeCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FGetServerDateTimeCommand = FDBXConnection.CreateCommand();
                 FGetServerDateTimeCommand.CommandType = CommandType.StoredProcedure;
                 // CommandText names the server class and method as "Class.Method". It must match
                 // the exported server method exactly, or Prepare fails.
@@ -130,7 +128,7 @@ namespace DataSnapdotnetClient
         public void ExecuteJob(Int32 JobId)
         {
             if (FExecuteJobCommand == null) {
-                FExecuteJobCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FExecuteJobCommand = FDBXConnection.CreateCommand();
                 FExecuteJobCommand.CommandType = CommandType.StoredProcedure;
                 FExecuteJobCommand.CommandText = "TDSServerMethods.ExecuteJob";
                 FExecuteJobCommand.Prepare();
@@ -145,7 +143,7 @@ namespace DataSnapdotnetClient
         public Object MVPCustomer()
         {
             if (FMVPCustomerCommand == null) {
-                FMVPCustomerCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FMVPCustomerCommand = FDBXConnection.CreateCommand();
                 FMVPCustomerCommand.CommandType = CommandType.StoredProcedure;
                 FMVPCustomerCommand.CommandText = "TDSServerMethods.MVPCustomer";
                 FMVPCustomerCommand.Prepare();
@@ -158,7 +156,7 @@ namespace DataSnapdotnetClient
         public Object ListofCustomer()
         {
             if (FListofCustomerCommand == null) {
-                FListofCustomerCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FListofCustomerCommand = FDBXConnection.CreateCommand();
                 FListofCustomerCommand.CommandType = CommandType.StoredProcedure;
                 FListofCustomerCommand.CommandText = "TDSServerMethods.ListofCustomer";
                 FListofCustomerCommand.Prepare();
@@ -171,7 +169,7 @@ namespace DataSnapdotnetClient
         public Object ListofDifferentTypes()
         {
             if (FListofDifferentTypesCommand == null) {
-                FListofDifferentTypesCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FListofDifferentTypesCommand = FDBXConnection.CreateCommand();
                 FListofDifferentTypesCommand.CommandType = CommandType.StoredProcedure;
                 FListofDifferentTypesCommand.CommandText = "TDSServerMethods.ListofDifferentTypes";
                 FListofDifferentTypesCommand.Prepare();
@@ -188,7 +186,7 @@ namespace DataSnapdotnetClient
         public Object AS_ApplyUpdates(String ProviderName, Object DeltaStream, Int32 MaxErrors, out Int32 ErrorCount, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_ApplyUpdatesCommand == null) {
-                FAS_ApplyUpdatesCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_ApplyUpdatesCommand = FDBXConnection.CreateCommand();
                 FAS_ApplyUpdatesCommand.CommandType = CommandType.StoredProcedure;
                 FAS_ApplyUpdatesCommand.CommandText = "TDSServerMethods.AS_ApplyUpdates";
                 FAS_ApplyUpdatesCommand.Prepare();
@@ -228,7 +226,7 @@ namespace DataSnapdotnetClient
         public Object AS_GetRecords(String ProviderName, Int32 Count, out Int32 RecsOut, Int32 Options, String CommandText, ref System.IO.Stream ParamReader, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_GetRecordsCommand == null) {
-                FAS_GetRecordsCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_GetRecordsCommand = FDBXConnection.CreateCommand();
                 FAS_GetRecordsCommand.CommandType = CommandType.StoredProcedure;
                 FAS_GetRecordsCommand.CommandText = "TDSServerMethods.AS_GetRecords";
                 FAS_GetRecordsCommand.Prepare();
@@ -274,7 +272,7 @@ namespace DataSnapdotnetClient
         public Object AS_DataRequest(String ProviderName, Object DataStream)
         {
             if (FAS_DataRequestCommand == null) {
-                FAS_DataRequestCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_DataRequestCommand = FDBXConnection.CreateCommand();
                 FAS_DataRequestCommand.CommandType = CommandType.StoredProcedure;
                 FAS_DataRequestCommand.CommandText = "TDSServerMethods.AS_DataRequest";
                 FAS_DataRequestCommand.Prepare();
@@ -290,7 +288,7 @@ namespace DataSnapdotnetClient
         public String AS_GetProviderNames()
         {
             if (FAS_GetProviderNamesCommand == null) {
-                FAS_GetProviderNamesCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_GetProviderNamesCommand = FDBXConnection.CreateCommand();
                 FAS_GetProviderNamesCommand.CommandType = CommandType.StoredProcedure;
                 FAS_GetProviderNamesCommand.CommandText = "TDSServerMethods.AS_GetProviderNames";
                 FAS_GetProviderNamesCommand.Prepare();
@@ -305,7 +303,7 @@ namespace DataSnapdotnetClient
         public Object AS_GetParams(String ProviderName, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_GetParamsCommand == null) {
-                FAS_GetParamsCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_GetParamsCommand = FDBXConnection.CreateCommand();
                 FAS_GetParamsCommand.CommandType = CommandType.StoredProcedure;
                 FAS_GetParamsCommand.CommandText = "TDSServerMethods.AS_GetParams";
                 FAS_GetParamsCommand.Prepare();
@@ -331,7 +329,7 @@ namespace DataSnapdotnetClient
         public Object AS_RowRequest(String ProviderName, Object RowStream, Int32 RequestType, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_RowRequestCommand == null) {
-                FAS_RowRequestCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_RowRequestCommand = FDBXConnection.CreateCommand();
                 FAS_RowRequestCommand.CommandType = CommandType.StoredProcedure;
                 FAS_RowRequestCommand.CommandText = "TDSServerMethods.AS_RowRequest";
                 FAS_RowRequestCommand.Prepare();
@@ -359,7 +357,7 @@ namespace DataSnapdotnetClient
         public void AS_Execute(String ProviderName, String CommandText, ref System.IO.Stream ParamReader, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_ExecuteCommand == null) {
-                FAS_ExecuteCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_ExecuteCommand = FDBXConnection.CreateCommand();
                 FAS_ExecuteCommand.CommandType = CommandType.StoredProcedure;
                 FAS_ExecuteCommand.CommandText = "TDSServerMethods.AS_Execute";
                 FAS_ExecuteCommand.Prepare();
@@ -476,7 +474,7 @@ namespace DataSnapdotnetClient
         public String IpAddress()
         {
             if (FIpAddressCommand == null) {
-                FIpAddressCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FIpAddressCommand = FDBXConnection.CreateCommand();
                 FIpAddressCommand.CommandType = CommandType.StoredProcedure;
                 FIpAddressCommand.CommandText = "TDMMainServerModule.IpAddress";
                 FIpAddressCommand.Prepare();
@@ -489,7 +487,7 @@ namespace DataSnapdotnetClient
         public String ServerComputerName()
         {
             if (FServerComputerNameCommand == null) {
-                FServerComputerNameCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FServerComputerNameCommand = FDBXConnection.CreateCommand();
                 FServerComputerNameCommand.CommandType = CommandType.StoredProcedure;
                 FServerComputerNameCommand.CommandText = "TDMMainServerModule.ServerComputerName";
                 FServerComputerNameCommand.Prepare();
@@ -506,7 +504,7 @@ namespace DataSnapdotnetClient
         public Object AS_ApplyUpdates(String ProviderName, Object DeltaStream, Int32 MaxErrors, out Int32 ErrorCount, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_ApplyUpdatesCommand == null) {
-                FAS_ApplyUpdatesCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_ApplyUpdatesCommand = FDBXConnection.CreateCommand();
                 FAS_ApplyUpdatesCommand.CommandType = CommandType.StoredProcedure;
                 FAS_ApplyUpdatesCommand.CommandText = "TDMMainServerModule.AS_ApplyUpdates";
                 FAS_ApplyUpdatesCommand.Prepare();
@@ -538,7 +536,7 @@ namespace DataSnapdotnetClient
         public Object AS_GetRecords(String ProviderName, Int32 Count, out Int32 RecsOut, Int32 Options, String CommandText, ref System.IO.Stream ParamReader, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_GetRecordsCommand == null) {
-                FAS_GetRecordsCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_GetRecordsCommand = FDBXConnection.CreateCommand();
                 FAS_GetRecordsCommand.CommandType = CommandType.StoredProcedure;
                 FAS_GetRecordsCommand.CommandText = "TDMMainServerModule.AS_GetRecords";
                 FAS_GetRecordsCommand.Prepare();
@@ -576,7 +574,7 @@ namespace DataSnapdotnetClient
         public Object AS_DataRequest(String ProviderName, Object DataStream)
         {
             if (FAS_DataRequestCommand == null) {
-                FAS_DataRequestCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_DataRequestCommand = FDBXConnection.CreateCommand();
                 FAS_DataRequestCommand.CommandType = CommandType.StoredProcedure;
                 FAS_DataRequestCommand.CommandText = "TDMMainServerModule.AS_DataRequest";
                 FAS_DataRequestCommand.Prepare();
@@ -591,7 +589,7 @@ namespace DataSnapdotnetClient
         public String AS_GetProviderNames()
         {
             if (FAS_GetProviderNamesCommand == null) {
-                FAS_GetProviderNamesCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_GetProviderNamesCommand = FDBXConnection.CreateCommand();
                 FAS_GetProviderNamesCommand.CommandType = CommandType.StoredProcedure;
                 FAS_GetProviderNamesCommand.CommandText = "TDMMainServerModule.AS_GetProviderNames";
                 FAS_GetProviderNamesCommand.Prepare();
@@ -604,7 +602,7 @@ namespace DataSnapdotnetClient
         public Object AS_GetParams(String ProviderName, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_GetParamsCommand == null) {
-                FAS_GetParamsCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_GetParamsCommand = FDBXConnection.CreateCommand();
                 FAS_GetParamsCommand.CommandType = CommandType.StoredProcedure;
                 FAS_GetParamsCommand.CommandText = "TDMMainServerModule.AS_GetParams";
                 FAS_GetParamsCommand.Prepare();
@@ -631,7 +629,7 @@ namespace DataSnapdotnetClient
         public Object AS_RowRequest(String ProviderName, Object RowStream, Int32 RequestType, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_RowRequestCommand == null) {
-                FAS_RowRequestCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_RowRequestCommand = FDBXConnection.CreateCommand();
                 FAS_RowRequestCommand.CommandType = CommandType.StoredProcedure;
                 FAS_RowRequestCommand.CommandText = "TDMMainServerModule.AS_RowRequest";
                 FAS_RowRequestCommand.Prepare();
@@ -660,7 +658,7 @@ namespace DataSnapdotnetClient
         public void AS_Execute(String ProviderName, String CommandText, ref System.IO.Stream ParamReader, ref System.IO.Stream OwnerDataStream)
         {
             if (FAS_ExecuteCommand == null) {
-                FAS_ExecuteCommand = (TAdoDbxCommand) FDBXConnection.CreateCommand();
+                FAS_ExecuteCommand = FDBXConnection.CreateCommand();
                 FAS_ExecuteCommand.CommandType = CommandType.StoredProcedure;
                 FAS_ExecuteCommand.CommandText = "TDMMainServerModule.AS_Execute";
                 FAS_ExecuteCommand.Prepare();

@@ -49,7 +49,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public void DepartmentDefault() {
       if (this.FDepartmentDefaultCommand == null) {
-        this.FDepartmentDefaultCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FDepartmentDefaultCommand = this.FDBXConnection.CreateCommand();
         this.FDepartmentDefaultCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FDepartmentDefaultCommand.CommandText = "TDepartment.DepartmentDefault";
         this.FDepartmentDefaultCommand.Prepare();
@@ -59,7 +59,7 @@ namespace DataSnapdotnetClient {
 
     public void DepartmentOrderByID() {
       if (this.FDepartmentOrderByIDCommand == null) {
-        this.FDepartmentOrderByIDCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FDepartmentOrderByIDCommand = this.FDBXConnection.CreateCommand();
         this.FDepartmentOrderByIDCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FDepartmentOrderByIDCommand.CommandText = "TDepartment.DepartmentOrderByID";
         this.FDepartmentOrderByIDCommand.Prepare();
@@ -69,7 +69,7 @@ namespace DataSnapdotnetClient {
 
     public void DepartmentOrderByName() {
       if (this.FDepartmentOrderByNameCommand == null) {
-        this.FDepartmentOrderByNameCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FDepartmentOrderByNameCommand = this.FDBXConnection.CreateCommand();
         this.FDepartmentOrderByNameCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FDepartmentOrderByNameCommand.CommandText = "TDepartment.DepartmentOrderByName";
         this.FDepartmentOrderByNameCommand.Prepare();
@@ -83,7 +83,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public string OrderByField() {
       if (this.FOrderByFieldCommand == null) {
-        this.FOrderByFieldCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FOrderByFieldCommand = this.FDBXConnection.CreateCommand();
         this.FOrderByFieldCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FOrderByFieldCommand.CommandText = "TDepartment.OrderByField";
         this.FOrderByFieldCommand.Prepare();
@@ -99,7 +99,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public IDataReader GetDepartmentsOrderBy() {
       if (this.FGetDepartmentsOrderByCommand == null) {
-        this.FGetDepartmentsOrderByCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FGetDepartmentsOrderByCommand = this.FDBXConnection.CreateCommand();
         this.FGetDepartmentsOrderByCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FGetDepartmentsOrderByCommand.CommandText = "TDepartment.GetDepartmentsOrderBy";
         this.FGetDepartmentsOrderByCommand.Prepare();
@@ -110,7 +110,7 @@ namespace DataSnapdotnetClient {
 
     public IDataReader GetDepartments() {
       if (this.FGetDepartmentsCommand == null) {
-        this.FGetDepartmentsCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FGetDepartmentsCommand = this.FDBXConnection.CreateCommand();
         this.FGetDepartmentsCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FGetDepartmentsCommand.CommandText = "TDepartment.GetDepartments";
         this.FGetDepartmentsCommand.Prepare();
@@ -125,7 +125,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public bool Insert(IDataReader sParams) {
       if (this.FInsertCommand == null) {
-        this.FInsertCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FInsertCommand = this.FDBXConnection.CreateCommand();
         this.FInsertCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FInsertCommand.CommandText = "TDepartment.Insert";
         this.FInsertCommand.Prepare();
@@ -140,7 +140,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public bool InsertAsDBXReader(IDataReader sDbxParams) {
       if (this.FInsertAsDBXReaderCommand == null) {
-        this.FInsertAsDBXReaderCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FInsertAsDBXReaderCommand = this.FDBXConnection.CreateCommand();
         this.FInsertAsDBXReaderCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FInsertAsDBXReaderCommand.CommandText = "TDepartment.InsertAsDBXReader";
         this.FInsertAsDBXReaderCommand.Prepare();

@@ -56,7 +56,7 @@ namespace DataSnapdotnetClient
       {
         // After Prepare, Parameters follows the server signature, so every index below is tied to
         // that order.
-        FAS_ApplyUpdatesCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_ApplyUpdatesCommand = FDBXConnection.CreateCommand();
         FAS_ApplyUpdatesCommand.CommandType = CommandType.StoredProcedure;
         FAS_ApplyUpdatesCommand.CommandText = "TEmployeeServerRDM.AS_ApplyUpdates";
         FAS_ApplyUpdatesCommand.Prepare();
@@ -88,7 +88,7 @@ namespace DataSnapdotnetClient
     {
       if (FAS_GetRecordsCommand == null)
       {
-        FAS_GetRecordsCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_GetRecordsCommand = FDBXConnection.CreateCommand();
         FAS_GetRecordsCommand.CommandType = CommandType.StoredProcedure;
         FAS_GetRecordsCommand.CommandText = "TEmployeeServerRDM.AS_GetRecords";
         FAS_GetRecordsCommand.Prepare();
@@ -125,7 +125,7 @@ namespace DataSnapdotnetClient
     {
       if (FAS_DataRequestCommand == null)
       {
-        FAS_DataRequestCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_DataRequestCommand = FDBXConnection.CreateCommand();
         FAS_DataRequestCommand.CommandType = CommandType.StoredProcedure;
         FAS_DataRequestCommand.CommandText = "TEmployeeServerRDM.AS_DataRequest";
         FAS_DataRequestCommand.Prepare();
@@ -141,7 +141,7 @@ namespace DataSnapdotnetClient
     {
       if (FAS_GetProviderNamesCommand == null)
       {
-        FAS_GetProviderNamesCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_GetProviderNamesCommand = FDBXConnection.CreateCommand();
         FAS_GetProviderNamesCommand.CommandType = CommandType.StoredProcedure;
         FAS_GetProviderNamesCommand.CommandText = "TEmployeeServerRDM.AS_GetProviderNames";
         FAS_GetProviderNamesCommand.Prepare();
@@ -156,7 +156,7 @@ namespace DataSnapdotnetClient
     {
       if (FAS_GetParamsCommand == null)
       {
-        FAS_GetParamsCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_GetParamsCommand = FDBXConnection.CreateCommand();
         FAS_GetParamsCommand.CommandType = CommandType.StoredProcedure;
         FAS_GetParamsCommand.CommandText = "TEmployeeServerRDM.AS_GetParams";
         FAS_GetParamsCommand.Prepare();
@@ -179,7 +179,7 @@ namespace DataSnapdotnetClient
     {
       if (FAS_RowRequestCommand == null)
       {
-        FAS_RowRequestCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_RowRequestCommand = FDBXConnection.CreateCommand();
         FAS_RowRequestCommand.CommandType = CommandType.StoredProcedure;
         FAS_RowRequestCommand.CommandText = "TEmployeeServerRDM.AS_RowRequest";
         FAS_RowRequestCommand.Prepare();
@@ -207,7 +207,7 @@ namespace DataSnapdotnetClient
     {
       if (FAS_ExecuteCommand == null)
       {
-        FAS_ExecuteCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAS_ExecuteCommand = FDBXConnection.CreateCommand();
         FAS_ExecuteCommand.CommandType = CommandType.StoredProcedure;
         FAS_ExecuteCommand.CommandText = "TEmployeeServerRDM.AS_Execute";
         FAS_ExecuteCommand.Prepare();

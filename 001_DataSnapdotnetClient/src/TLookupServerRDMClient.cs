@@ -54,7 +54,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public object AS_ApplyUpdates(string ProviderName, object DeltaStream, int MaxErrors, out int ErrorCount, ref Stream OwnerDataStream) {
       if (this.FAS_ApplyUpdatesCommand == null) {
-        this.FAS_ApplyUpdatesCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_ApplyUpdatesCommand = this.FDBXConnection.CreateCommand();
         this.FAS_ApplyUpdatesCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_ApplyUpdatesCommand.CommandText = "TLookupServerRDM.AS_ApplyUpdates";
         this.FAS_ApplyUpdatesCommand.Prepare();
@@ -86,7 +86,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref Stream ParamReader, ref Stream OwnerDataStream) {
       if (this.FAS_GetRecordsCommand == null) {
-        this.FAS_GetRecordsCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_GetRecordsCommand = this.FDBXConnection.CreateCommand();
         this.FAS_GetRecordsCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_GetRecordsCommand.CommandText = "TLookupServerRDM.AS_GetRecords";
         this.FAS_GetRecordsCommand.Prepare();
@@ -123,7 +123,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public object AS_DataRequest(string ProviderName, object DataStream) {
       if (this.FAS_DataRequestCommand == null) {
-        this.FAS_DataRequestCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_DataRequestCommand = this.FDBXConnection.CreateCommand();
         this.FAS_DataRequestCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_DataRequestCommand.CommandText = "TLookupServerRDM.AS_DataRequest";
         this.FAS_DataRequestCommand.Prepare();
@@ -140,7 +140,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public string AS_GetProviderNames() {
       if (this.FAS_GetProviderNamesCommand == null) {
-        this.FAS_GetProviderNamesCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_GetProviderNamesCommand = this.FDBXConnection.CreateCommand();
         this.FAS_GetProviderNamesCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_GetProviderNamesCommand.CommandText = "TLookupServerRDM.AS_GetProviderNames";
         this.FAS_GetProviderNamesCommand.Prepare();
@@ -154,7 +154,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public object AS_GetParams(string ProviderName, ref Stream OwnerDataStream) {
       if (this.FAS_GetParamsCommand == null) {
-        this.FAS_GetParamsCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_GetParamsCommand = this.FDBXConnection.CreateCommand();
         this.FAS_GetParamsCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_GetParamsCommand.CommandText = "TLookupServerRDM.AS_GetParams";
         this.FAS_GetParamsCommand.Prepare();
@@ -177,7 +177,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public object AS_RowRequest(string ProviderName, object RowStream, int RequestType, ref Stream OwnerDataStream) {
       if (this.FAS_RowRequestCommand == null) {
-        this.FAS_RowRequestCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_RowRequestCommand = this.FDBXConnection.CreateCommand();
         this.FAS_RowRequestCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_RowRequestCommand.CommandText = "TLookupServerRDM.AS_RowRequest";
         this.FAS_RowRequestCommand.Prepare();
@@ -202,7 +202,7 @@ namespace DataSnapdotnetClient {
     /// </summary>
     public void AS_Execute(string ProviderName, string CommandText, ref Stream ParamReader, ref Stream OwnerDataStream) {
       if (this.FAS_ExecuteCommand == null) {
-        this.FAS_ExecuteCommand = (TAdoDbxCommand)(this.FDBXConnection.CreateCommand());
+        this.FAS_ExecuteCommand = this.FDBXConnection.CreateCommand();
         this.FAS_ExecuteCommand.CommandType = System.Data.CommandType.StoredProcedure;
         this.FAS_ExecuteCommand.CommandText = "TLookupServerRDM.AS_Execute";
         this.FAS_ExecuteCommand.Prepare();

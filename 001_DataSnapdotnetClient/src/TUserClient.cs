@@ -54,7 +54,7 @@ namespace DataSnapdotnetClient
       {
         // Prepare fills Parameters from the server method, so the fixed indexes below depend on
         // its parameter order.
-        FAddUserCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FAddUserCommand = FDBXConnection.CreateCommand();
         FAddUserCommand.CommandType = CommandType.StoredProcedure;
         FAddUserCommand.CommandText = "TUser.AddUser";
         FAddUserCommand.Prepare();
@@ -71,7 +71,7 @@ namespace DataSnapdotnetClient
     {
       if (FIsValidUserCommand == null)
       {
-        FIsValidUserCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FIsValidUserCommand = FDBXConnection.CreateCommand();
         FIsValidUserCommand.CommandType = CommandType.StoredProcedure;
         FIsValidUserCommand.CommandText = "TUser.IsValidUser";
         FIsValidUserCommand.Prepare();
@@ -87,7 +87,7 @@ namespace DataSnapdotnetClient
     {
       if (FDisableUserCommand == null)
       {
-        FDisableUserCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FDisableUserCommand = FDBXConnection.CreateCommand();
         FDisableUserCommand.CommandType = CommandType.StoredProcedure;
         FDisableUserCommand.CommandText = "TUser.DisableUser";
         FDisableUserCommand.Prepare();
@@ -102,7 +102,7 @@ namespace DataSnapdotnetClient
     {
       if (FEnableUserCommand == null)
       {
-        FEnableUserCommand = (TAdoDbxCommand)FDBXConnection.CreateCommand();
+        FEnableUserCommand = FDBXConnection.CreateCommand();
         FEnableUserCommand.CommandType = CommandType.StoredProcedure;
         FEnableUserCommand.CommandText = "TUser.EnableUser";
         FEnableUserCommand.Prepare();
