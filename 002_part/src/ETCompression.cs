@@ -93,7 +93,7 @@ public class ETCompression
             byte[] dataValue = myBytes.Value;
             foreach (byte b in dataValue)
             {
-                productHash ^= (byte)b;
+                productHash ^= b;
                 productHash += (productHash << 1) + (productHash << 4) + (productHash << 5) + (productHash << 7) + (productHash << 8) + (productHash << 40);
             }
         }
@@ -129,7 +129,7 @@ public class ETCompression
             // splits of the same bytes across columns can therefore collide.
             foreach (byte b in dataValue)
             {
-                hash ^= (byte)b;
+                hash ^= b;
                 hash += (hash << 1) + (hash << 4) + (hash << 5) + (hash << 7) + (hash << 8) + (hash << 40);
             }
         }
