@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using System.Runtime.InteropServices;
 using Borland.Data;
 
 namespace DataSnapdotnetClient
@@ -10,7 +9,6 @@ namespace DataSnapdotnetClient
     /// Each public method maps to one server method, and each one keeps its own prepared command,
     /// created lazily and reused for the lifetime of this object.
     /// </summary>
-    [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     internal class TDSServerMethodsClient
     {
         private TAdoDbxConnection FDBXConnection;
@@ -395,7 +393,6 @@ namespace DataSnapdotnetClient
     /// This class follows the same pattern as the client above, with one lazily prepared and reused
     /// command per server method. The command names use the "TDMMainServerModule." prefix.
     /// </summary>
-    [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     internal class TDMMainServerModuleClient
     {
         private TAdoDbxConnection FDBXConnection;

@@ -8,8 +8,6 @@ namespace DataSnapdotnetClient {
   /// prepared-command pattern as the other client, so one instance is not meant for use by two
   /// calls at once.
   /// </summary>
-  [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto,
-        CharSet = System.Runtime.InteropServices.CharSet.Auto)]
   internal class TDepartmentClient {
     /// <summary>
     /// Only commands created by an earlier call are disposed; the connection is left open.

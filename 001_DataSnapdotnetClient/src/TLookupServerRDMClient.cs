@@ -9,8 +9,6 @@ namespace DataSnapdotnetClient {
   /// prepared stored-procedure command, caches it in a field, and reuses it on later calls, so
   /// parameter slots keep whatever values the previous call left in them.
   /// </summary>
-  [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto,
-        CharSet = System.Runtime.InteropServices.CharSet.Auto)]
   internal class TLookupServerRDMClient {
     /// <summary>
     /// Disposes every command that has been created so far; a command field stays null until its
