@@ -146,8 +146,7 @@ namespace DataSnapdotnetClient
         FAS_GetProviderNamesCommand.CommandText = "TEmployeeServerRDM.AS_GetProviderNames";
         FAS_GetProviderNamesCommand.Prepare();
       }
-      // No inputs; index 0 holds the returned names and the cast gives null if it is DBNull...
-      // this cast throws instead on DBNull.
+      // No inputs; index 0 holds the returned names, and the cast throws if it is DBNull.
       FAS_GetProviderNamesCommand.ExecuteNonQuery();
       return (string)FAS_GetProviderNamesCommand.Parameters[0].Value;
     }  // AS_GetProviderNames
