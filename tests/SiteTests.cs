@@ -12,7 +12,7 @@ using Xunit;
 // and stops it after the tests.
 public class SiteFixture : IDisposable
 {
-    private static readonly string Site = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "001_DataSnapdotnetClient"));
+    private static readonly string Site = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "DataSnapdotnetClient"));
     public readonly HttpClient Client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:8080/") };
 
     public SiteFixture()
